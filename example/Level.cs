@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The one level, laid out as the engine would load its scene: every script of the game on the
-/// objects it looks for, with the inspector fields a designer would set. The floor's top is y = 0.
+/// objects it looks for, with the inspector fields a designer would set. Positions are in world
+/// space, and the floor's top is y = 0.
 /// </summary>
 public static class Level
 {
@@ -162,7 +163,7 @@ public static class Level
     /// <summary>
     /// Sets a field as the inspector does, private [SerializeField] ones too.
     /// </summary>
-    public static void Set(object target, string field, object value)
+    private static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }

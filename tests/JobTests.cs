@@ -192,10 +192,12 @@ public class JobTests : IDisposable
         StepUntil(() => !miss, 60);
         Assert.False(Player.DeadStop);
 
-        Put(52, 0.75f);
-        GameObject hit = GameObject.Find("Bullet(Clone)");
-        StepUntil(() => (hit = GameObject.Find("Bullet(Clone)")) != null && Player.DeadStop);
-        Assert.True(hit);
+        // Hit in the air, so that the bullet is gone before it could fall to the floor.
+        StepUntil(() => Time.time > 1);
+        Put(52, 4);
+        StepUntil(() => Player.DeadStop, 30);
+        GameObject hit = UnityEngine.Object.FindObjectsOfType<BulletCollision>().Select(b => b.gameObject)
+            .OrderBy(b => Vector2.Distance(b.transform.position, You.position)).First();
         Level.Play(6);
         Assert.False(hit);
     }

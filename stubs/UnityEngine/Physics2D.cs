@@ -12,12 +12,9 @@ namespace UnityEngine
         Static
     }
 
-    [Flags]
     public enum RigidbodyConstraints2D
     {
         None = 0,
-        FreezePositionX = 1,
-        FreezePositionY = 2,
         FreezeRotation = 4,
         FreezeAll = 7
     }
