@@ -17,8 +17,7 @@ public static class Level
         LayerMask.names[10] = "noRay";
         int ground = LayerMask.NameToLayer("Ground");
 
-        GameObject player = new GameObject("Player");
-        player.transform.position = new Vector3(0, 0.75f, 0);
+        GameObject player = Make("Player", 0, 0.75f);
         Rigidbody2D body = player.AddComponent<Rigidbody2D>();
         body.gravityScale = 3;
         body.constraints = RigidbodyConstraints2D.FreezeRotation;

@@ -156,6 +156,11 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
+
+        /// <summary>
+        /// Enabled, on an active object, and not destroyed.
+        /// </summary>
+        internal bool live => enabled && gameObject.activeInHierarchy && this;
     }
 
     public class MonoBehaviour : Behaviour

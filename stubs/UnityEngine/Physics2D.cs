@@ -61,7 +61,6 @@ namespace UnityEngine
         internal abstract Vector2 extents { get; }
         internal Vector2 min => (Vector2)transform.position + offset - extents;
         internal Vector2 max => (Vector2)transform.position + offset + extents;
-        internal bool live => enabled && gameObject.activeInHierarchy && this;
 
         /// <summary>
         /// True while the two overlap or lie within the contact offset of each other.
@@ -251,17 +250,23 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    bool alongX = dx < dy;
-                    bool fromBelowOrLeft = alongX ? mine.min.x + mine.max.x < other.min.x + other.max.x : mine.min.y + mine.max.y < other.min.y + other.max.y;
-                    float push = fromBelowOrLeft ? -(alongX ? dx : dy) : (alongX ? dx : dy);
-                    body.transform.position += alongX ? new Vector3(push, 0, 0) : new Vector3(0, push, 0);
-                    if (alongX && body.velocity.x * push < 0)
+                    if (dx < dy)
                     {
-                        body.velocity.x = 0;
+                        float push = mine.min.x + mine.max.x < other.min.x + other.max.x ? -dx : dx;
+                        body.transform.position += new Vector3(push, 0, 0);
+                        if (body.velocity.x * push < 0)
+                        {
+                            body.velocity.x = 0;
+                        }
                     }
-                    else if (!alongX && body.velocity.y * push < 0)
+                    else
                     {
-                        body.velocity.y = 0;
+                        float push = mine.min.y + mine.max.y < other.min.y + other.max.y ? -dy : dy;
+                        body.transform.position += new Vector3(0, push, 0);
+                        if (body.velocity.y * push < 0)
+                        {
+                            body.velocity.y = 0;
+                        }
                     }
                 }
             }
@@ -269,12 +274,12 @@ namespace UnityEngine
 
         private static void Enter(Collider2D receiver, Collider2D other)
         {
-            object message = receiver.isTrigger || other.isTrigger ? other
+            bool trigger = receiver.isTrigger || other.isTrigger;
+            object message = trigger ? other
                 : new Collision2D { collider = other, rigidbody = other.GetComponent<Rigidbody2D>(), gameObject = other.gameObject };
-            string name = message is Collision2D ? "OnCollisionEnter2D" : "OnTriggerEnter2D";
             foreach (MonoBehaviour behaviour in receiver.gameObject.components.OfType<MonoBehaviour>().ToList())
             {
-                Engine.Send(behaviour, name, message);
+                Engine.Send(behaviour, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", message);
             }
         }
     }
