@@ -24,11 +24,10 @@ public class Coin : MonoBehaviour
     {
         // Pickups are ignored while Player.loading is true, so nothing is collected during a
         // reload.
-        if (col.name == "Player" && Player.loading == false)
+        if (col.name == "Player" && Player.loading == false && !enter)
         {
+            // Counted once, however many of the player's colliders enter before the coin goes.
             enter = true;
-            // Counted in the trigger itself, so a second trigger before the next physics step
-            // would add another coin.
             Player.coins += 1;
         }
     }

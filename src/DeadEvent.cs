@@ -114,8 +114,7 @@ public class DeadEvent : MonoBehaviour
             // EnergyEvent reads the same idx from GetSiblingIndex.
             if(EnergyPackState[i] == false)
             {
-                // An all-zero quaternion is passed as the rotation here.
-                PackName = Instantiate(EnergyPackPrefab, EnergyPackPoint[i], new Quaternion(0,0,0,0) ,EnergyPacks.transform);
+                PackName = Instantiate(EnergyPackPrefab, EnergyPackPoint[i], Quaternion.identity ,EnergyPacks.transform);
                 PackName.name = "EnergyPack" + i;
                 PackName.transform.SetSiblingIndex(i);
                 EnergyPackState[i] = true;

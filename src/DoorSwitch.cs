@@ -13,10 +13,8 @@ public class DoorSwitch : MonoBehaviour
     }
 
     // Update is called once per frame
-    void FixedUpdate()
+    void Update()
     {
-        // GetKeyDown in FixedUpdate only sees the press if a physics step runs in the frame the
-        // key went down.
         if (PlayerIsOnSwitch() && Input.GetKeyDown(KeyCode.UpArrow))
         {
             // Disabling only the collider lets the player pass while the door stays visible.

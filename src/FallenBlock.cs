@@ -35,15 +35,14 @@ public class FallenBlock : MonoBehaviour
             GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
         }
         
-        // Every FallenBlock counts down and resets together, because killPlayer is static.
-        if(killPlayer)
+        // Every FallenBlock starts counting down when killPlayer is set, and each one finishes its
+        // own countdown even after another block has cleared the static flag.
+        if(killPlayer || remainTime < resetTime)
         {
             remainTime -= Time.deltaTime;
 
             if(remainTime < 0)
             {
-                // Clearing the static flag in the first block whose timer ends stops the countdown
-                // for the blocks checked after it.
                 killPlayer = false;
                 GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
                 transform.position = originalPosition;

@@ -21,13 +21,13 @@ public class JumpPlatform : MonoBehaviour
         if (col.collider.name == "Player")
         {
             // Landing on the pad keeps a double jump available, unless Z was held.
-            Player.doubleJumping = true;
+            Player.doubleJumping = false;
             if (Input.GetKey(KeyCode.Z))
             {
                 // Holding Z gives full force but uses the double jump. Otherwise the bounce is
                 // 60%: Force 10 gives a speed of 6 along Force_direction.
                 col.rigidbody.velocity = Force_direction * Force;
-                Player.doubleJumping = false;
+                Player.doubleJumping = true;
             }
             else
                 col.rigidbody.velocity = Force_direction * Force * 0.6f;   

@@ -291,10 +291,6 @@ public class Player : MonoBehaviour
             SetDoubleJump = true;
             doubleJumping = true;
         }
-        else
-        {
-            SetDoubleJump = false;
-        }
     }
 
     //二階跳躍function

@@ -61,6 +61,6 @@ public class Spear : MonoBehaviour
         speed *= -1;
         rb2d.velocity = new Vector2(0, 0);
 
-        nextTime += stopTime;
+        nextTime = Time.time + stopTime;
     }
 }

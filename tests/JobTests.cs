@@ -91,6 +91,16 @@ public class JobTests : IDisposable
         Level.Play(2, KeyCode.Z);
         Assert.True(Body.velocity.y < rising);
 
+        // A double jump pressed before a frame with no physics step is kept for the next step.
+        Level.Play(60);
+        Level.Play(5, KeyCode.Z);
+        Level.Play(2);
+        rising = Body.velocity.y;
+        Level.Play(1, KeyCode.Z);
+        Engine.Step(false);
+        Level.Play(1);
+        Assert.True(Body.velocity.y > rising + 5);
+
         Level.Play(60);
         float x = You.position.x;
         Level.Play(1, KeyCode.C);
@@ -239,13 +249,16 @@ public class JobTests : IDisposable
     public void TheFallingBlockFallsOnThePlayerKillsAndIsBackAfterTheDeath()
     {
         Transform block = GameObject.Find("FallenBlock").transform;
+        Transform other = UnityEngine.Object.Instantiate(block, new Vector3(36, 4.5f, 0), Quaternion.identity);
         Put(38, 0.75f);
         StepUntil(() => Player.DeadStop, 60);
         Assert.True(block.position.y < 4);
         Assert.True(FallenBlock.killPlayer);
         StepUntil(() => !FallenBlock.killPlayer, 150);
+        Level.Play(1);
         Assert.Equal(new Vector3(38, 4.5f, 0), block.position);
         Assert.Equal(RigidbodyType2D.Static, block.GetComponent<Rigidbody2D>().bodyType);
+        Assert.Equal(new Vector3(36, 4.5f, 0), other.position);
     }
 
     [Fact]
@@ -289,6 +302,10 @@ public class JobTests : IDisposable
         Spear spear = GameObject.Find("Spear").GetComponent<Spear>();
         StepUntil(() => spear.speed.y < 0, 200);
         Assert.InRange(spear.transform.position.y, 1.6f, 1.8f);
+        float turned = Time.time;
+        float top = spear.transform.position.y;
+        StepUntil(() => spear.transform.position.y < top, 100);
+        Assert.InRange(Time.time - turned, 1, 1.05f);
         StepUntil(() => spear.speed.y > 0, 200);
         Assert.InRange(spear.transform.position.y, -3.4f, -3.2f);
 
@@ -331,10 +348,21 @@ public class JobTests : IDisposable
             return falling;
         }
 
+        bool JumpsAgainPastTheTop()
+        {
+            Input.SetKeys();
+            StepUntil(() => Body.velocity.y < 0, 100);
+            Level.Play(1, KeyCode.Z);
+            Level.Play(1);
+            return Body.velocity.y > 0;
+        }
+
         Put(15.5f, 2);
         Assert.Equal(9, Bounce(), 3);
+        Assert.True(JumpsAgainPastTheTop());
         Put(15.5f, 3);
         Assert.Equal(15, Bounce(KeyCode.Z), 3);
+        Assert.False(JumpsAgainPastTheTop());
     }
 
     [Fact]
@@ -343,8 +371,10 @@ public class JobTests : IDisposable
         Put(19, 0.75f);
         Level.Play(40, KeyCode.RightArrow);
         Assert.True(You.position.x < 20.4f);
+        // Up pressed in a frame with no physics step.
         Put(19, 0.75f);
-        Level.Play(1, KeyCode.UpArrow);
+        Input.SetKeys(KeyCode.UpArrow);
+        Engine.Step(false);
         Level.Play(40, KeyCode.RightArrow);
         Assert.True(You.position.x > 22);
     }

@@ -135,7 +135,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
-        internal static HashSet<(GameObject, GameObject)> contacts = new HashSet<(GameObject, GameObject)>();
+        internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         private static IEnumerable<Collider2D> Colliders(int layerMask = ~0)
         {
@@ -188,7 +188,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves the bodies, pushes dynamic ones out of solid colliders, then sends the enter messages
-        /// once for each pair of objects that starts to touch.
+        /// once for each pair of colliders that starts to touch.
         /// </summary>
         internal static void Simulate(float dt)
         {
@@ -212,7 +212,7 @@ namespace UnityEngine
                 }
             }
 
-            var touching = new HashSet<(GameObject, GameObject)>();
+            var touching = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
             foreach (Rigidbody2D body in bodies)
             {
@@ -220,9 +220,7 @@ namespace UnityEngine
                 {
                     foreach (Collider2D other in Colliders().Where(c => c.gameObject != body.gameObject && mine.IsTouching(c)))
                     {
-                        GameObject a = mine.gameObject;
-                        GameObject b = other.gameObject;
-                        var pair = a.id < b.id ? (a, b) : (b, a);
+                        var pair = mine.gameObject.id < other.gameObject.id ? (mine, other) : (other, mine);
                         if (touching.Add(pair) && !contacts.Contains(pair))
                         {
                             entered.Add((mine, other));
