@@ -19,7 +19,7 @@ public class DeadEvent : MonoBehaviour
     public GameObject EnergyPackPrefab;
     public static bool deadRecovery;
     private GameObject EnergyPacks;
-    private GameObject PackName;
+    private GameObject RespawnedPack;
 
     // Start is called before the first frame update
     void Start()
@@ -114,9 +114,9 @@ public class DeadEvent : MonoBehaviour
             // EnergyEvent reads the same idx from GetSiblingIndex.
             if(EnergyPackState[i] == false)
             {
-                PackName = Instantiate(EnergyPackPrefab, EnergyPackPoint[i], Quaternion.identity ,EnergyPacks.transform);
-                PackName.name = "EnergyPack" + i;
-                PackName.transform.SetSiblingIndex(i);
+                RespawnedPack = Instantiate(EnergyPackPrefab, EnergyPackPoint[i], Quaternion.identity ,EnergyPacks.transform);
+                RespawnedPack.name = "EnergyPack" + i;
+                RespawnedPack.transform.SetSiblingIndex(i);
                 EnergyPackState[i] = true;
             }
         }

@@ -3,12 +3,12 @@ using UnityEngine;
 public class DoorSwitch : MonoBehaviour
 {
     public GameObject theDoor;
-    private BoxCollider2D comp;
+    private BoxCollider2D doorCollider;
     public static GameObject thePlayer;
     // Start is called before the first frame update
     void Start()
     {
-        comp = theDoor.GetComponent<BoxCollider2D>();
+        doorCollider = theDoor.GetComponent<BoxCollider2D>();
         thePlayer = GameObject.Find("Player");
     }
 
@@ -18,7 +18,7 @@ public class DoorSwitch : MonoBehaviour
         if (PlayerIsOnSwitch() && Input.GetKeyDown(KeyCode.UpArrow))
         {
             // Disabling only the collider lets the player pass while the door stays visible.
-            comp.enabled = false;
+            doorCollider.enabled = false;
         }
     }
 
