@@ -92,8 +92,7 @@ public class DeadEvent : MonoBehaviour
         GameObject saws = GameObject.Find("Saws");
         Rigidbody2D cur_rb2d;
         SawMovement cur_saw;
-        int cnt = 0;
-        cnt = saws.transform.childCount;
+        int cnt = saws.transform.childCount;
         for (int i = 0; i < cnt; ++i)
         {
             GameObject child = saws.transform.GetChild(i).gameObject;

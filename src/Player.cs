@@ -100,7 +100,7 @@ public class Player : MonoBehaviour
         {
             // ORs every ground layer into one bitmask so that a single overlap query covers them
             // all.
-            JumpMask = (int)layer | JumpMask;
+            JumpMask = layer | JumpMask;
         }
 
     }
