@@ -73,7 +73,7 @@ public class DeadEvent : MonoBehaviour
             Input.ResetInputAxes();
             Player.doubleJumping = false;
             Rigidbody2D player_rb = GameObject.Find("Player").GetComponent<Rigidbody2D>();
-            player_rb.velocity = new Vector2(0.0f, 0.0f);
+            player_rb.velocity = Vector2.zero;
             player_rb.angularVelocity = 0;
             // Switching to Static and back to Dynamic clears any force left on the body from the
             // death.
@@ -100,7 +100,7 @@ public class DeadEvent : MonoBehaviour
             cur_rb2d = child.GetComponent<Rigidbody2D>();
             // Each child of "Saws" must have SawMovement and Rigidbody2D.
             child.transform.position = cur_saw.origin_position;
-            cur_rb2d.velocity = new Vector2(0.0f, 0.0f);
+            cur_rb2d.velocity = Vector2.zero;
             cur_rb2d.angularVelocity = 0;
         }
     }

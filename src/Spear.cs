@@ -59,7 +59,7 @@ public class Spear : MonoBehaviour
         // Any trigger contact reverses the direction and stops the spear, which pauses for
         // stopTime before the next move.
         speed *= -1;
-        rb2d.velocity = new Vector2(0, 0);
+        rb2d.velocity = Vector2.zero;
 
         nextTime = Time.time + stopTime;
     }
